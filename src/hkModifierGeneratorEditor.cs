@@ -83,6 +83,8 @@ namespace LanroRen
 		// -----------------------------------------------------------------------------------
 		protected void Populate()
 		{
+			if ( GetModGen() == null ) return;
+
 			// The flag is true only while the buttons and names are refreshed, and it is cleared
 			// straight after.
 			m_initializing = true;

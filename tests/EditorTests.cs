@@ -79,6 +79,11 @@ public class EditorTests
 		Assert.Equal( "(no Modifier Node)", Get( "modifierTextBox" ).Text );
 		Assert.Equal( "(no Generator Node)", Get( "childNodeTextBox" ).Text );
 		Assert.False( Get( "editModifierButton" ).Enabled || Get( "editChildNodeButton" ).Enabled );
+
+		// the callback may fire with no modifier generator selected
+		( (hkIRefBase)typeof( hkScratchPadBase ).GetField( "m_nodeRef", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( s_editor ) ).RemoveRefAt( 0 );
+		typeof( hkModifierGeneratorEditor ).GetMethod( "Populate", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( s_editor, null );
+		Assert.Equal( "(no Modifier Node)", Get( "modifierTextBox" ).Text );
 	}
 
 	[Fact]
